@@ -31,9 +31,9 @@ namespace UnityEngine
             generator = new System.Random(seed);
         }
 
-        public static float Range(float minInclusive, float maxInclusive)
+        public static float Range(float min, float max)
         {
-            return minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
+            return min + (float)generator.NextDouble() * (max - min);
         }
     }
 
