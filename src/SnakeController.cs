@@ -10,9 +10,11 @@ using System.Linq;
 public class SnakeController : MonoBehaviour
 {
     Vector2 dir = Vector2.right;
+    // The direction of the last move; a key that would reverse it is ignored until the head moves.
+    Vector2 lastMoveDir = Vector2.right;
     List<Transform> tail = new List<Transform>();
     bool ate = false;
-    bool powerAte = true;
+    bool powerAte = false;
 
     public float speed;
 
@@ -53,21 +55,21 @@ public class SnakeController : MonoBehaviour
     void Update()
     {
         // find direction by players input
-        if (Input.GetKey(KeyCode.RightArrow) && dir != Vector2.left)
+        if (Input.GetKey(KeyCode.RightArrow) && lastMoveDir != Vector2.left)
         {
             // Keys are tested right, down, left, up; a key that would reverse straight into the
             // neck is ignored.
             dir = Vector2.right;
         }
-        else if (Input.GetKey(KeyCode.DownArrow) && dir != Vector2.up)
+        else if (Input.GetKey(KeyCode.DownArrow) && lastMoveDir != Vector2.up)
         {
             dir = Vector2.down;
         }
-        else if (Input.GetKey(KeyCode.LeftArrow) && dir != Vector2.right)
+        else if (Input.GetKey(KeyCode.LeftArrow) && lastMoveDir != Vector2.right)
         {
             dir = Vector2.left;
         }
-        else if (Input.GetKey(KeyCode.UpArrow) && dir != Vector2.down)
+        else if (Input.GetKey(KeyCode.UpArrow) && lastMoveDir != Vector2.down)
         {
             dir = Vector2.up;
         }
@@ -80,6 +82,7 @@ public class SnakeController : MonoBehaviour
         Vector2 v = transform.position;
 
         transform.Translate(dir);
+        lastMoveDir = dir;
 
         if (ate)
         {
@@ -94,65 +97,68 @@ public class SnakeController : MonoBehaviour
         else if (powerAte)
         {
             // Reached only when ate is false, so if both flags are set the power growth waits a
-            // tick. Inserting at the front leaves Last() unchanged, so the pieces land 1, 2 and 3
+            // tick. The body follows first, then the pieces go on the end and land 1, 2 and 3
             // units past the tip, away from the heading. E.g. heading right with the tip at x = 5
             // gives x = 4, 3, 2.
+            tail.Last().position = v;
+            tail.Insert(0, tail.Last());
+            tail.RemoveAt(tail.Count - 1);
             if (dir == Vector2.right)
             {
                 GameObject tail1 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x - 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail1.transform);
+                tail.Add(tail1.transform);
 
-                GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x - 2,
+                GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x - 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail2.transform);
+                tail.Add(tail2.transform);
 
-                GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x - 3,
+                GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x - 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail3.transform);
+                tail.Add(tail3.transform);
 
             }
             else if (dir == Vector2.left)
             {
                 GameObject tail1 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x + 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail1.transform);
+                tail.Add(tail1.transform);
 
-                GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x + 2,
+                GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x + 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail2.transform);
+                tail.Add(tail2.transform);
 
-                GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x + 3,
+                GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x + 1,
                     tail.Last().position.y), Quaternion.identity);
-                tail.Insert(0, tail3.transform);
+                tail.Add(tail3.transform);
             }
             else if (dir == Vector2.up)
             {
                 GameObject tail1 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x,
                     tail.Last().position.y - 1), Quaternion.identity);
-                tail.Insert(0, tail1.transform);
+                tail.Add(tail1.transform);
 
                 GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x, 
-                    tail.Last().position.y - 2), Quaternion.identity);
-                tail.Insert(0, tail2.transform);
+                    tail.Last().position.y - 1), Quaternion.identity);
+                tail.Add(tail2.transform);
 
                 GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x,
-                    tail.Last().position.y - 3), Quaternion.identity);
-                tail.Insert(0, tail3.transform);
+                    tail.Last().position.y - 1), Quaternion.identity);
+                tail.Add(tail3.transform);
             }
             else if (dir == Vector2.down)
             {
                 GameObject tail1 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x,
                     tail.Last().position.y + 1), Quaternion.identity);
-                tail.Insert(0, tail1.transform);
+                tail.Add(tail1.transform);
 
                 GameObject tail2 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x,
-                    tail.Last().position.y + 2), Quaternion.identity);
-                tail.Insert(0, tail2.transform);
+                    tail.Last().position.y + 1), Quaternion.identity);
+                tail.Add(tail2.transform);
 
                 GameObject tail3 = Instantiate(tailPrefab, new Vector3(tail.Last().position.x,
-                    tail.Last().position.y + 3), Quaternion.identity);
-                tail.Insert(0, tail3.transform);
+                    tail.Last().position.y + 1), Quaternion.identity);
+                tail.Add(tail3.transform);
             }
            
 

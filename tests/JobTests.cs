@@ -95,26 +95,27 @@ public class JobTests
             Press(key);
             Assert.Equal(head, Head);
         }
+
+        // Right, then Up within the same interval: Up would reverse the last move, so it is ignored.
+        Input.held.Add(KeyCode.RightArrow);
+        Engine.Frame(0);
+        Input.held.Clear();
+        Press(KeyCode.UpArrow);
+        Assert.Equal(new Vector2(0, 0), Head);
     }
 
     [Fact]
     public void Job3_EachTickTheHeadMovesOneCellAndTheBodyFollows()
     {
-        // powerAte starts true, so the first tick grows three segments past the tip instead.
-        Step();
-        Assert.Equal(new Vector2(1, 0), Head);
-        Assert.Equal(Row(-6, -1), Cells("Tail"));
-
         // The tip takes the cell that the head left.
         Step();
-        Assert.Equal(new Vector2(2, 0), Head);
-        Assert.Equal(Row(-6, -4).Concat(new[] { new Vector2(-2, 0), new Vector2(-1, 0), new Vector2(1, 0) }), Cells("Tail"));
+        Assert.Equal(new Vector2(1, 0), Head);
+        Assert.Equal(Row(-2, 0), Cells("Tail"));
     }
 
     [Fact]
     public void Job4_FoodGrowsTheTailByOneAndIsReplacedWithPowerFoodEveryThirdMeal()
     {
-        Step();
         for (int meal = 1; meal <= 3; meal++)
         {
             PutAhead(snake.foodPrefab);
@@ -123,23 +124,24 @@ public class JobTests
             Assert.Equal(meal < 3 ? foods : foods - 1, Named("FoodTile").Length);
             Assert.Equal(meal < 3 ? 0 : 1, Named("PowerFoodTile").Length);
             Step();
-            Assert.Equal(6 + meal, Named("Tail").Length);
+            Assert.Equal(3 + meal, Named("Tail").Length);
         }
     }
 
     [Fact]
     public void Job5_PowerFoodGrowsTheTailByThreePastItsTipAndBringsAPlainFood()
     {
-        Step(7);
-        Assert.Equal(Row(1, 6), Cells("Tail"));
         PutAhead(snake.powerFoodPrefab);
         int foods = Named("FoodTile").Length;
         Step();
         Assert.Empty(Named("PowerFoodTile"));
         Assert.Equal(foods + 1, Named("FoodTile").Length);
         Step();
-        Assert.Equal(new Vector2(9, 0), Head);
-        Assert.Equal(Row(-1, 7), Cells("Tail"));
+        Assert.Equal(new Vector2(2, 0), Head);
+        Assert.Equal(Row(-4, 1), Cells("Tail"));
+        // The farthest piece is the tip, so it follows the head next.
+        Step();
+        Assert.Equal(Row(-3, 2), Cells("Tail"));
     }
 
     [Fact]
@@ -163,7 +165,9 @@ public class JobTests
     [Fact]
     public void Job7_RunningIntoTheTailLoadsGameOver()
     {
-        Step(7);
+        // Three segments are too few to run into, so the tail grows first.
+        PutAhead(snake.powerFoodPrefab);
+        Step(2);
         Press(KeyCode.UpArrow);
         Press(KeyCode.LeftArrow);
         Press(KeyCode.DownArrow);
@@ -223,13 +227,12 @@ public class JobTests
     [Fact]
     public void PowerGrowthWaitsATickWhenPlainFoodIsEatenWithIt()
     {
-        Step();
         PutAhead(snake.foodPrefab);
         PutAhead(snake.powerFoodPrefab);
         Step();
         Step();
-        Assert.Equal(7, Named("Tail").Length);
+        Assert.Equal(4, Named("Tail").Length);
         Step();
-        Assert.Equal(10, Named("Tail").Length);
+        Assert.Equal(7, Named("Tail").Length);
     }
 }
