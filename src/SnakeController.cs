@@ -88,7 +88,7 @@ public class SnakeController : MonoBehaviour
         {
             // Growth puts a new segment in the vacated cell without moving the tip, so the tail
             // lengthens by one this tick.
-            GameObject g = (GameObject)Instantiate(tailPrefab, v, Quaternion.identity);
+            GameObject g = Instantiate(tailPrefab, v, Quaternion.identity);
 
             tail.Insert(0, g.transform);
             ate = false;
